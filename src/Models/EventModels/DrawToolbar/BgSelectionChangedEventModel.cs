@@ -1,0 +1,16 @@
+using System.Windows.Media;
+
+namespace ZaldeTix.GroupTeaching.Models.EventModels.DrawToolbar
+{
+    public class BgSelectionChangedEventModel:DrawOpertionEventModel
+    {
+        /// <summary>
+        /// type goes to the base as a fixed CanvasType, while Color stays settable.
+        /// </summary>
+        public BgSelectionChangedEventModel(System.Windows.Media.Color color,int type):base(type)
+        {
+            this.Color = color;
+        }
+        public Color Color { get; set; }
+    }
+}
