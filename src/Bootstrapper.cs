@@ -86,9 +86,8 @@ namespace ZaldeTix.GroupTeaching
                         Execute.OnUIThread(() =>
                         {
                             IoC.Get<ShellViewModel>().Hide();
-                            // The activation root view is only displayed here when the container
-                            // hands back null for it.
-                            if (IoC.Get<ActivateContainerViewModel>() == null)
+                            // The activation root view is displayed here when it has not been shown yet.
+                            if (IoC.Get<ActivateContainerViewModel>().View == null)
                             {
                                 this.DisplayRootViewFor<ActivateContainerViewModel>();
                             }

@@ -1,4 +1,5 @@
 using ZaldeTix.GroupTeaching.Models;
+using ZaldeTix.GroupTeaching.Models.Constants;
 using ZaldeTix.GroupTeaching.Utilities;
 using ZaldeTix.Utility;
 using ZaldeTix.Utility.Tools;
@@ -158,7 +159,7 @@ namespace ZaldeTix.GroupTeaching.Manager
                     "<RSAKeyValue><Modulus>y+NU43Jy2DxCgdxAhZhjNFz632TpBOrfq0fhztY9EiNvpbGRQDbTgNc/YbaHAW2Hc8qHN6Gcmr//VBgdRxWdfYXoUVB0b/nmqQRNi5hQMW+nwHZSkWDj5ZntDIb/ZPdtTLK9tFITjb8AUetNmi6AkcucoNdkT0raYQFsGIKmy3wVtgyhHEh+E5cX+Sn1DYMM6qkKASEcpnBad3AeHo2dIGbBUVR0oHGGcXGLrLZRCaCkYPfNe/9CjwKpWrP5mZl/8XKDo2XTHmrdwzuvObYulZ+9OwSpI9rqbrDHpugvEGhVZGXWfWK7nLbG0HDFSyyFogSt/7wL3XUN6i14DnKWAw==</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>");
                 var jsonStr = JsonConvert.SerializeObject(platformModel);
                 var content = new FormUrlEncodedContent(new Dictionary<string, string> { { "macinfo", jsonStr } });
-                jsonStr1 = await HttpClientHelper.Post("http://api.classroom.example/v1/group/binding", content);
+                jsonStr1 = await HttpClientHelper.Post(Address.SoftwareBindUrl, content);
                 var activeResult = JsonConvert.DeserializeObject<PlatformActivateModel>(jsonStr1);
 
                 if (activeResult == null)

@@ -170,7 +170,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels
         /// <param name="message"></param>
         public void Handle(ToolBarExitEventModel message)
         {
-            var ev = new PadBasicModel<EmptyModel>(PadCommandModel.Exit, new EmptyModel());
+            var ev = new PadBasicModel<EmptyModel>(CommandNames.AppClose, new EmptyModel());
             // Tablets are told to exit before the window closes and the application shuts down.
             SessionManager.Instance.SendMessage("aa", ev);
             TryClose();
@@ -406,7 +406,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels
         private void SendFrameMessage(string id, bool isStart, int port)
         {
             var wsClient = SessionManager.Instance;
-            var ev = new PadBasicModel<ScreenFrameControlModel>(PadCommandModel.ScreenFrameControl, new ScreenFrameControlModel(id, isStart, port));
+            var ev = new PadBasicModel<ScreenFrameControlModel>(CommandNames.MultiScreenFrameControl, new ScreenFrameControlModel(id, isStart, port));
             // Every command in this class goes to the fixed session id "aa".
             wsClient.SendMessage("aa", ev);
         }

@@ -1,3 +1,5 @@
+using System.Configuration;
+
 namespace ZaldeTix.GroupTeaching.Models.Constants
 {
     /// <summary>
@@ -12,14 +14,14 @@ namespace ZaldeTix.GroupTeaching.Models.Constants
         /// <summary>
         /// 基地址
         /// </summary>
-        public const string BaiscAddress = "http://api.classroom.example";
+        public static string BaiscAddress { get; set; } = ConfigurationManager.AppSettings["PlatformBaseAddress"] ?? "http://api.classroom.example";
         /// <summary>
         /// 软件绑定地址
         /// </summary>
-        public const string SoftwareBindUrl = BaiscAddress + "/v1/group/binding";
+        public static string SoftwareBindUrl => BaiscAddress + "/v1/group/binding";
         /// <summary>
         /// 更新地址
         /// </summary>
-        public const string UpdateUrl = "http://api.classroom.example/v1/version/last?id=33&beta=0";
+        public static string UpdateUrl => BaiscAddress + "/v1/version/last?id=33&beta=0";
     }
 }
