@@ -16,6 +16,7 @@ using ZaldeTix.GroupTeaching.Models;
 using ZaldeTix.GroupTeaching.Models.CommandModels;
 using ZaldeTix.GroupTeaching.Models.Constants;
 using ZaldeTix.GroupTeaching.Models.EventModels;
+using ZaldeTix.GroupTeaching.ViewModels.ToolBars;
 
 namespace ZaldeTix.GroupTeaching.Tests
 {
@@ -90,13 +91,21 @@ namespace ZaldeTix.GroupTeaching.Tests
 
             SessionManager.Instance.SendMessage(CommandNames.MainCommand,
                 new PadBasicModel<ScreenFrameControlModel>(CommandNames.MultiScreenFrameControl, new ScreenFrameControlModel("pad1", true, 8091)));
-            var frame = await Receive(pad);
+            // A login of the app's first connection may still come through late; the frame control follows it.
+            string frame;
+            do frame = await Receive(pad); while (frame.StartsWith(CommandNames.LoginCommand));
             Assert.StartsWith(CommandNames.MainCommand, frame);
             var control = JsonConvert.DeserializeObject<PadBasicModel<ScreenFrameControlModel>>(frame.Substring(2));
             Assert.Equal(CommandNames.MultiScreenFrameControl, control.cmd);
             Assert.Equal("pad1", control.data.Id);
             Assert.True(control.data.IsStart);
             Assert.Equal(8091, control.data.Port);
+
+            // The addition toolbar's group broadcast (cmd 5) reaches the pad.
+            new AdditionToolViewModel().GroupBoardcast();
+            var broadcast = JsonConvert.DeserializeObject<PadBasicModel<ScreenGroupBroadcastModel>>((await Receive(pad)).Substring(2));
+            Assert.Equal(CommandNames.GroupBroadcast, broadcast.cmd);
+            Assert.True(broadcast.data.IsStart);
 
             SessionManager.Instance.Disconnected();
             recorder.Next<SessionDisconnectedEventModel>();
