@@ -23,11 +23,8 @@ namespace Stubs
             var app = builder.Build();
 
             // A licence server stand-in: it never accepts, whatever it is sent.
-            app.MapPost("/v1/group/binding", async (HttpRequest request) =>
-            {
-                var macinfo = request.HasFormContentType ? (await request.ReadFormAsync())["macinfo"].ToString() : string.Empty;
-                return Results.Json(new { IsValid = false, ErrorMsg = string.IsNullOrEmpty(macinfo) ? "缺少激活信息" : RefusalMessage, Data = (object)null }, new JsonSerializerOptions());
-            });
+            app.MapPost("/v1/group/binding", () =>
+                Results.Json(new { IsValid = false, ErrorMsg = RefusalMessage, Data = (object)null }, new JsonSerializerOptions()));
 
             app.MapGet("/v1/version/last", () => Results.Text(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "version.json")), "application/json"));
 
