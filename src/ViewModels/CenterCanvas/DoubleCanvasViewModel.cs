@@ -1,6 +1,9 @@
 using Caliburn.Micro;
 using ZaldeTix.GroupTeaching.Models.Constants;
+using ZaldeTix.GroupTeaching.Models.EventModels.DrawToolbar;
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
 {
@@ -8,8 +11,18 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
     /// The two boards of the comparison: the left one on the default UDP port, the right one on
     /// the additional port. A chosen pad goes onto a free board and streams to its port.
     /// </summary>
-    public class DoubleCanvasViewModel : ViewAware
+    public class DoubleCanvasViewModel : ViewAware,
+        IHandle<DrawRevokeEventModel>,
+        IHandle<DrawRestoreEventModel>
     {
+        //画布类型 分组教学主画布
+        private const int _canvasType = 0;
+
+        // The boards in the order their strokes were drawn or restored, and in the order strokes
+        // were taken back from them, newest last: one undo or redo acts on one board only.
+        private readonly List<SingleCanvasViewModel> _drawn = new List<SingleCanvasViewModel>();
+        private readonly List<SingleCanvasViewModel> _undone = new List<SingleCanvasViewModel>();
+
         public event Action OnDrawCompleted;
         public event Action OnRedo;
         public event Action OnReovke;
@@ -21,11 +34,15 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
             RightCanvas = new SingleCanvasViewModel(GlobalConfigConstant.AdditionUDPExhibitionPort);
             foreach (var canvas in new[] { LeftCanvas, RightCanvas })
             {
-                canvas.OnDrawCompleted += () => OnDrawCompleted?.Invoke();
+                canvas.IsPaired = true;
+                // A new stroke drops what the board could restore; a cleared board or another pad
+                // drops the board's place in both orders.
+                canvas.OnDrawCompleted += () => { _drawn.Add(canvas); _undone.RemoveAll(p => p == canvas); OnDrawCompleted?.Invoke(); };
                 canvas.OnRedo += () => OnRedo?.Invoke();
                 canvas.OnReovke += () => OnReovke?.Invoke();
-                canvas.OnClear += () => OnClear?.Invoke();
+                canvas.OnClear += () => { _drawn.RemoveAll(p => p == canvas); _undone.RemoveAll(p => p == canvas); OnClear?.Invoke(); };
             }
+            IoC.Get<IEventAggregator>().Subscribe(this);
         }
 
         #region 属性
@@ -107,11 +124,53 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
         }
 
         /// <summary>
+        /// Takes the newest board of the order that can still act. Strokes loaded with a pad's
+        /// stored annotations are in no order, so then any board that can act is taken.
+        /// </summary>
+        private SingleCanvasViewModel Take(List<SingleCanvasViewModel> order, Func<SingleCanvasViewModel, bool> canAct)
+        {
+            while (order.Count > 0)
+            {
+                var board = order[order.Count - 1];
+                order.RemoveAt(order.Count - 1);
+                if (canAct(board))
+                    return board;
+            }
+            return new[] { LeftCanvas, RightCanvas }.FirstOrDefault(p => HasCanvas(p) && canAct(p));
+        }
+
+        /// <summary>
         /// A board's canvas exists only after its view has loaded.
         /// </summary>
         private static bool HasCanvas(SingleCanvasViewModel canvas)
         {
             return canvas.Canvas != null;
+        }
+
+        #endregion
+
+        #region Event
+
+        public void Handle(DrawRevokeEventModel message)
+        {
+            if (message.CanvasType != _canvasType || !LeftCanvas.IsShowing)
+                return;
+            var board = Take(_drawn, p => p.Canvas.CanRedo);
+            if (board == null)
+                return;
+            board.Redo();
+            _undone.Add(board);
+        }
+
+        public void Handle(DrawRestoreEventModel message)
+        {
+            if (message.CanvasType != _canvasType || !LeftCanvas.IsShowing)
+                return;
+            var board = Take(_undone, p => p.Canvas.CanRevoke);
+            if (board == null)
+                return;
+            board.Restore();
+            _drawn.Add(board);
         }
 
         #endregion

@@ -89,10 +89,16 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
         /// Toolbar actions (clear, undo, redo) go only to a board that is on screen: the single
         /// and the double boards are subscribed at the same time, but only one of them is shown.
         /// </summary>
-        private bool IsShowing
+        internal bool IsShowing
         {
             get { return _canvas != null && _canvas.IsLoaded; }
         }
+
+        /// <summary>
+        /// A board of the comparison leaves undo and redo to DoubleCanvasViewModel, which knows
+        /// which of the two boards was drawn on last.
+        /// </summary>
+        internal bool IsPaired { get; set; }
 
         #endregion
 
@@ -252,16 +258,32 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
 
         public void Handle(DrawRevokeEventModel message)
         {
-            if (message.CanvasType != _canvasType || !IsShowing)
+            if (message.CanvasType != _canvasType || !IsShowing || IsPaired)
                 return;
+            Redo();
+        }
+
+        /// <summary>
+        /// 撤销最新的批注
+        /// </summary>
+        internal void Redo()
+        {
             _canvas.Remove(_canvas.GetMaxId());
             OnRedo?.Invoke();
         }
 
         public void Handle(DrawRestoreEventModel message)
         {
-            if (message.CanvasType != _canvasType || !IsShowing)
+            if (message.CanvasType != _canvasType || !IsShowing || IsPaired)
                 return;
+            Restore();
+        }
+
+        /// <summary>
+        /// 恢复最后撤销的批注
+        /// </summary>
+        internal void Restore()
+        {
             _canvas.Revoke();
             OnReovke?.Invoke();
         }
