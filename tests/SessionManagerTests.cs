@@ -4,8 +4,11 @@ using Newtonsoft.Json;
 using Stubs;
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
@@ -82,19 +85,19 @@ namespace ZaldeTix.GroupTeaching.Tests
             SessionManager.Instance.Disconnected();
             recorder.Next<SessionDisconnectedEventModel>();
 
+            // Connect returns with the link open, so the frame control sent at once goes out, as at the app's start.
             SessionManager.Instance.Connect("127.0.0.1", PortOf(server));
-            recorder.Next<SessionConnectedEventModel>();
-            var login = await Receive(pad);
-            Assert.StartsWith(CommandNames.LoginCommand, login);
-            Assert.Equal(MainKidConstants.MutliScreenApplication, JsonConvert.DeserializeObject<LoginModel>(login.Substring(2)).Kid);
             Assert.True(SessionManager.Instance.IsConnected);
-
             SessionManager.Instance.SendMessage(CommandNames.MainCommand,
                 new PadBasicModel<ScreenFrameControlModel>(CommandNames.MultiScreenFrameControl, new ScreenFrameControlModel("pad1", true, 8091)));
-            // A login of the app's first connection may still come through late; the frame control follows it.
-            string frame;
-            do frame = await Receive(pad); while (frame.StartsWith(CommandNames.LoginCommand));
-            Assert.StartsWith(CommandNames.MainCommand, frame);
+            recorder.Next<SessionConnectedEventModel>();
+            // The login follows the connected event, before or after the frame control; one of the first connection may come late.
+            var received = new List<string>();
+            while (!received.Any(p => p.StartsWith(CommandNames.LoginCommand)) || !received.Any(p => p.StartsWith(CommandNames.MainCommand)))
+                received.Add(await Receive(pad));
+            var login = received.First(p => p.StartsWith(CommandNames.LoginCommand));
+            Assert.Equal(MainKidConstants.MutliScreenApplication, JsonConvert.DeserializeObject<LoginModel>(login.Substring(2)).Kid);
+            var frame = received.Single(p => p.StartsWith(CommandNames.MainCommand));
             var control = JsonConvert.DeserializeObject<PadBasicModel<ScreenFrameControlModel>>(frame.Substring(2));
             Assert.Equal(CommandNames.MultiScreenFrameControl, control.cmd);
             Assert.Equal("pad1", control.data.Id);
@@ -103,11 +106,27 @@ namespace ZaldeTix.GroupTeaching.Tests
 
             // The addition toolbar's group broadcast (cmd 5) reaches the pad.
             new AdditionToolViewModel().GroupBoardcast();
-            var broadcast = JsonConvert.DeserializeObject<PadBasicModel<ScreenGroupBroadcastModel>>((await Receive(pad)).Substring(2));
+            string text;
+            do text = await Receive(pad); while (text.StartsWith(CommandNames.LoginCommand));
+            var broadcast = JsonConvert.DeserializeObject<PadBasicModel<ScreenGroupBroadcastModel>>(text.Substring(2));
             Assert.Equal(CommandNames.GroupBroadcast, broadcast.cmd);
             Assert.True(broadcast.data.IsStart);
 
             SessionManager.Instance.Disconnected();
+            recorder.Next<SessionDisconnectedEventModel>();
+        }
+
+        [Fact]
+        public void ConnectWithNoServerReturnsNotConnected()
+        {
+            using var recorder = new Recorder(TestSetup.Events);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            SessionManager.Instance.Connect("127.0.0.1", port);
+            Assert.False(SessionManager.Instance.IsConnected);
             recorder.Next<SessionDisconnectedEventModel>();
         }
 

@@ -54,20 +54,33 @@ namespace ZaldeTix.GroupTeaching.Manager
         }
 
         /// <summary>
-        /// Connects in the background and then reads messages until the link drops.
+        /// Returns once the link is open or has failed (waiting at most a few seconds), so a
+        /// message sent right after goes out; messages are then read in the background until the
+        /// link drops. Only the opening is waited for: the connected event goes through the UI
+        /// thread, which may be the one waiting here.
         /// </summary>
         public void Connect(string ip, int port)
         {
             var client = new ClientWebSocket();
             _client = client;
-            Task.Run(() => Receive(client, new Uri("ws://" + ip + ":" + port + "/")));
+            var uri = new Uri("ws://" + ip + ":" + port + "/");
+            var connecting = Task.Run(() => client.ConnectAsync(uri, CancellationToken.None));
+            Task.Run(() => Receive(client, uri, connecting));
+            try
+            {
+                connecting.Wait(TimeSpan.FromSeconds(3));
+            }
+            catch (AggregateException)
+            {
+                // Receive logs the failure and publishes the disconnection.
+            }
         }
 
-        private async Task Receive(ClientWebSocket client, Uri uri)
+        private async Task Receive(ClientWebSocket client, Uri uri, Task connecting)
         {
             try
             {
-                await client.ConnectAsync(uri, CancellationToken.None);
+                await connecting;
                 _event.Publish(new SessionConnectedEventModel());
                 var buffer = new byte[8192];
                 var message = new MemoryStream();
