@@ -131,6 +131,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
             // Numbering is 1-based, so the third page added gets Number 3.
             model.Number = Items.Count + 1;
             Items.Add(model);
+            SelectedItem = model;
 
             // Close buttons show only while there are at least two pages, so the last page cannot
             // be closed from the list.
