@@ -377,8 +377,9 @@ namespace ZaldeTix.GroupTeaching.ViewModels
                             {
                                 Items.Remove(exist);
                                 // The selected student's tablet has gone. Selection falls back to
-                                // the reference screen, which in Single mode also announces it.
-                                if (exist.IsSelected)
+                                // the reference screen, which in Single mode also announces it. When
+                                // it is already selected (Double mode), it stays so.
+                                if (exist.IsSelected && !IsSubjectSelected)
                                 {
                                     SubjectClick();
                                 }
