@@ -385,9 +385,9 @@ namespace ZaldeTix.GroupTeaching.ViewModels
                                 }
                             }
 
-                            // A logout refills one placeholder only while fewer than seven slots
-                            // exist, so the list never drops below that size.
-                            if (Items.Count < 7)
+                            // A logout that removed a slot puts an empty placeholder in its place
+                            // while fewer than seven slots remain, so a spurious logout adds none.
+                            if (exist != null && Items.Count < 7)
                             {
                                 Items.Add(CreateStudentViewModel());
                             }
