@@ -126,6 +126,8 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
 
             PenSelectControl = new PenSelectViewModel();
             PenSelectControl.OnPenWidthSelectionChanged += PenSelectControl_OnPenWidthSelectionChanged;
+            // The initial width is the pen list's preselected item, as the colour is the palette's.
+            PenThickness = PenSelectControl.SelectedItem.Width;
 
             ShapeSelectControl = new DrawShapeSelectViewModel(_canvasType);
         }
@@ -340,8 +342,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
         {
             base.OnViewLoaded(view);
             // Sends the initial colour and width once the view exists so the canvas starts in step
-            // with the toolbar; before any pick PenThickness is still 0, not the list's default of
-            // 6.
+            // with the toolbar; before any pick PenThickness is the list's default of 6.
             _event.Publish(new ColorSelectionChangedEventModel(CurrentColor, _canvasType));
             _event.Publish(new PenSelectionChangedEventModel(PenThickness, _canvasType));
         }

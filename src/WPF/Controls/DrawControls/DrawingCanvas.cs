@@ -20,7 +20,7 @@ namespace ZaldeTix.WPF.Controls.DrawControls
 
         private bool _canDraw;
         private Color _penColor = Colors.Black;
-        // The toolbar publishes width 0 at load, so widths below 1 keep this value.
+        // Widths below 1 keep the current value.
         private double _thickness = 6;
         private int _id;
         private Point _start;
