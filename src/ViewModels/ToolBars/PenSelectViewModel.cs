@@ -102,6 +102,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
                     if (selectedFound != null)
                         selectedFound.IsSelected = false;
                     found.IsSelected = true;
+                    SelectedItem = found;
                 }
             });
         }
