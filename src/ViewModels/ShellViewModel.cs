@@ -325,6 +325,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels
             }
             var tipNotificationViewModel = new TipNotificationViewModel(result, text);
             tipNotificationViewModel.OnClosed += TipNotificationViewModel_OnClosed;
+            _tipNotificationViewModel = tipNotificationViewModel;
             _window.ShowWindow(tipNotificationViewModel);
         }
 

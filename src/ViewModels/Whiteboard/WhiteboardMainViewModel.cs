@@ -233,6 +233,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
             }
             var tipNotificationViewModel = new TipNotificationViewModel(result, tip);
             tipNotificationViewModel.OnClosed += TipNotificationViewModel_OnClosed;
+            _tipNotificationViewModel = tipNotificationViewModel;
             // The save button is enabled again only when the notice closes.
             _window.ShowWindow(tipNotificationViewModel);
         }
