@@ -77,7 +77,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
             drawToolControlContent.CurrentColor = _canvas.GetBrushColor();
             drawToolControlContent.ShapeType = _canvas.ShapeType;
             DrawToolControlContent.SetShowHiddenButton(true);
-            _canDraw = true;
+            // _canDraw starts true; a can-draw event that came before the load is applied here.
             drawToolControlContent.CanDraw = _canDraw;
             _canvas.SetCanDraw(_canDraw);
 
