@@ -189,12 +189,12 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
             {
                 _canvas.Revoke();
                 RefreshRedoRevoke();
-                // The thumbnail is taken after a 200 ms delay on a worker thread;
-                // _canvas_OnDrawCompleted marshals the capture back to the UI thread.
+                // The thumbnail is taken after a 200 ms delay on a worker thread; the refresh,
+                // which reads the page list, runs back on the UI thread.
                 System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     System.Threading.Thread.Sleep(200);
-                    _canvas_OnDrawCompleted();
+                    Execute.OnUIThread(_canvas_OnDrawCompleted);
                 });
             }
         }
