@@ -54,13 +54,12 @@ namespace ZaldeTix.GroupTeaching
 
         protected override void OnStartup(object sender, StartupEventArgs e)
         {
-            this.WriteInstallLocationToReg();
-            // log4net is configured after the registry write, so an error logged there may be
-            // dropped.
+            // log4net is configured before the registry write, so an error logged there is kept.
             XmlConfigurator.Configure();
+            this.WriteInstallLocationToReg();
             _commandManager = CommandManager.Instance;
             // Kills every other process with the same name, so a newly launched copy replaces the
-            // running one. Failures such as access denied are swallowed so startup continues.
+            // running one. Failures such as access denied are logged and startup continues.
             ClearProcess();
             var activateInfo = ActivateManager.Instance.GetActivateInfo();
             var serverInfo = ActivateManager.Instance.GetServerVaild();
@@ -147,7 +146,14 @@ namespace ZaldeTix.GroupTeaching
                 {
                     if (p.Id != currentProcess.Id)
                     {
-                        p.Kill();
+                        try
+                        {
+                            p.Kill();
+                        }
+                        catch (Exception ex)
+                        {
+                            LoggerManager.LogInstance.Error("结束重复进程失败", ex);
+                        }
                     }
                 }
             }
@@ -165,7 +171,8 @@ namespace ZaldeTix.GroupTeaching
             try { 
                 // Writing under LocalMachine needs admin rights; on failure it is only logged and
                 // startup goes on.
-                RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE").CreateSubKey("K12");
+                using RegistryKey software = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE");
+                using RegistryKey rk = software.CreateSubKey("K12");
                 // MainModule.FileName is already absolute, so Path.Combine returns it unchanged
                 // and the current directory has no effect.
                 rk.SetValue("GroupTeachingPath", System.IO.Path.Combine(Environment.CurrentDirectory, Process.GetCurrentProcess().MainModule.FileName));
