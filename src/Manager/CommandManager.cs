@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using ZaldeTix.GroupTeaching.Models;
 using ZaldeTix.GroupTeaching.Models.CommandModels;
+using ZaldeTix.GroupTeaching.Models.Constants;
 using ZaldeTix.GroupTeaching.Models.EventModels;
 using ZaldeTix.GroupTeaching.Utilities.Extensions;
 using Newtonsoft.Json;
@@ -34,12 +35,12 @@ namespace ZaldeTix.GroupTeaching.Manager
 
         public void Handle(SessionReceviedDataEventModel message)
         {
-            if (message.Cmd != "aa") return;
+            if (message.Cmd != CommandNames.MainCommand) return;
             var basic = JsonConvert.DeserializeObject<PadBasicModel>(message.Json);
 
             Console.WriteLine("收到命令.CMD:" + basic.cmd);
 
-            if (basic.cmd == 1)
+            if (basic.cmd == CommandNames.ScreenLogin)
             {
                 var login = JsonConvert.DeserializeObject<PadBasicModel<ScreenLoginModel>>(message.Json);
                 _event.Publish(new StudentLoginStatusEventModel(login.data.IsLogin, login.data.Id, login.data.Name));
@@ -47,7 +48,7 @@ namespace ZaldeTix.GroupTeaching.Manager
             }
 
             //收到截图
-            if (basic.cmd == 2)
+            if (basic.cmd == CommandNames.RecevieScreenShot)
             {
                 var screen = JsonConvert.DeserializeObject<PadBasicModel<ScreenShotRefreshModel>>(message.Json);
                 _event.Publish(new PadScreenShotRefreshEventModel(screen.data.Kid, screen.data.Image));
@@ -55,7 +56,7 @@ namespace ZaldeTix.GroupTeaching.Manager
             }
 
             //分发课件
-            if (basic.cmd == 4)
+            if (basic.cmd == CommandNames.DistributeSubject)
             {
                 var subject = JsonConvert.DeserializeObject<PadBasicModel<ScreenDistributeSubjectModel>>(message.Json);
                 _event.Publish(new ScreenDistributeSubjectEventModel() { FileName = subject.data.FileName });
@@ -63,7 +64,7 @@ namespace ZaldeTix.GroupTeaching.Manager
             }
 
             //时间同步
-            if (basic.cmd == 7)
+            if (basic.cmd == CommandNames.SyncTime)
             {
                 var sync = JsonConvert.DeserializeObject<PadBasicModel<ScreenSyncTimeModel>>(message.Json);
                 _event.Publish(sync.data);
@@ -73,7 +74,7 @@ namespace ZaldeTix.GroupTeaching.Manager
 
         public void Handle(SessionConnectedEventModel message)
         {
-            SessionManager.Instance.SendMessage("01", new LoginModel());
+            SessionManager.Instance.SendMessage(CommandNames.LoginCommand, new LoginModel());
         }
     }
 }

@@ -8,6 +8,7 @@ using ZaldeTix.GroupTeaching.Converters;
 using ZaldeTix.GroupTeaching.Manager;
 using ZaldeTix.GroupTeaching.Models;
 using ZaldeTix.GroupTeaching.Models.CommandModels;
+using ZaldeTix.GroupTeaching.Models.Constants;
 using ZaldeTix.GroupTeaching.Models.EventModels;
 using ZaldeTix.GroupTeaching.Models.EventModels.DrawToolbar;
 using ZaldeTix.GroupTeaching.Utilities;
@@ -518,8 +519,8 @@ namespace ZaldeTix.GroupTeaching.ViewModels
 
                         // One frame-control message is sent per student that was selected, so each
                         // tablet learns its screen is no longer shown.
-                        var message = new PadBasicModel<ScreenFrameControlModel>(3, new ScreenFrameControlModel(item.Kid, false, 0));
-                        SessionManager.Instance.SendMessage("aa", message);
+                        var message = new PadBasicModel<ScreenFrameControlModel>(CommandNames.MultiScreenFrameControl, new ScreenFrameControlModel(item.Kid, false, 0));
+                        SessionManager.Instance.SendMessage(CommandNames.MainCommand, message);
                     }
                 }
 

@@ -172,7 +172,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels
         {
             var ev = new PadBasicModel<EmptyModel>(CommandNames.AppClose, new EmptyModel());
             // Tablets are told to exit before the window closes and the application shuts down.
-            SessionManager.Instance.SendMessage("aa", ev);
+            SessionManager.Instance.SendMessage(CommandNames.MainCommand, ev);
             TryClose();
             Application.Current.Shutdown();
         }
@@ -408,8 +408,8 @@ namespace ZaldeTix.GroupTeaching.ViewModels
         {
             var wsClient = SessionManager.Instance;
             var ev = new PadBasicModel<ScreenFrameControlModel>(CommandNames.MultiScreenFrameControl, new ScreenFrameControlModel(id, isStart, port));
-            // Every command in this class goes to the fixed session id "aa".
-            wsClient.SendMessage("aa", ev);
+            // Every command in this class goes on the main command channel.
+            wsClient.SendMessage(CommandNames.MainCommand, ev);
         }
         #endregion
         private void CenterCanvasViewModelClosed(CenterCanvasViewModel content)

@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using ZaldeTix.GroupTeaching.Manager;
 using ZaldeTix.GroupTeaching.Models.CommandModels;
+using ZaldeTix.GroupTeaching.Models.Constants;
 using ZaldeTix.GroupTeaching.Models.EventModels.DrawToolbar;
 using ZaldeTix.GroupTeaching.Utilities.Extensions;
 using System;
@@ -85,8 +86,8 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
             #region 广播状态同步
             // Mirrors the broadcast state to the connected pads through the session; the message
             // carries the same IsStart value as the local event.
-            SessionManager.Instance.SendMessage("aa",
-                    new PadBasicModel<ScreenGroupBroadcastModel>(5, new ScreenGroupBroadcastModel() { IsStart = IsBroadcasting }));
+            SessionManager.Instance.SendMessage(CommandNames.MainCommand,
+                    new PadBasicModel<ScreenGroupBroadcastModel>(CommandNames.GroupBroadcast, new ScreenGroupBroadcastModel() { IsStart = IsBroadcasting }));
             #endregion
         }
 
