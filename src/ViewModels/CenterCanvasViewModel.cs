@@ -136,32 +136,32 @@ namespace ZaldeTix.GroupTeaching.ViewModels
 
         public void Handle(DrawRevokeEventModel message)
         {
-            RefreshRedoRevoke();
+            RefreshUndoRestore();
         }
 
         public void Handle(DrawRestoreEventModel message)
         {
-            RefreshRedoRevoke();
+            RefreshUndoRestore();
         }
 
         /// <summary>
         /// The single board's state is read from its Canvas, while the double-board view model
         /// reports its own combined state.
         /// </summary>
-        private void RefreshRedoRevoke()
+        private void RefreshUndoRestore()
         {
             Execute.OnUIThread(() =>
             {
                 if (_singleCanvasViewModel != null)
                 {
-                    drawToolControlContent.CanRedo = _singleCanvasViewModel.Canvas.CanRedo;
-                    drawToolControlContent.CanRevoke = _singleCanvasViewModel.Canvas.CanRevoke;
+                    drawToolControlContent.CanUndo = _singleCanvasViewModel.Canvas.CanUndo;
+                    drawToolControlContent.CanRestore = _singleCanvasViewModel.Canvas.CanRestore;
 
                 }
                 else if (_doubleCanvasViewModel != null)
                 {
-                    drawToolControlContent.CanRedo = _doubleCanvasViewModel.CanRedo;
-                    drawToolControlContent.CanRevoke = _doubleCanvasViewModel.CanRevoke;
+                    drawToolControlContent.CanUndo = _doubleCanvasViewModel.CanUndo;
+                    drawToolControlContent.CanRestore = _doubleCanvasViewModel.CanRestore;
                 }
             });
         }

@@ -61,16 +61,16 @@ namespace ZaldeTix.GroupTeaching.ViewModels
             // The single canvas is bound to the default exhibition port, the same port sent to a
             // tablet when it is selected outside comparison mode.
             _singleCanvasViewModel = new SingleCanvasViewModel(GlobalConfigConstant.DefaultUdpExhibitionPort);
-            // Both canvases report to the same handlers, and the redo/revoke refresh works out
+            // Both canvases report to the same handlers, and the undo/restore refresh works out
             // which one is showing.
             _singleCanvasViewModel.OnDrawCompleted += CanvasViewModel_OnDrawCompleted;
-            _singleCanvasViewModel.OnRedo += CanvasViewModel_OnRedo;
-            _singleCanvasViewModel.OnReovke += CanvasViewModel_OnReovke;
+            _singleCanvasViewModel.OnUndo += CanvasViewModel_OnUndo;
+            _singleCanvasViewModel.OnRestore += CanvasViewModel_OnRestore;
             _singleCanvasViewModel.OnClear += CanvasViewModel_OnClear;
             _doubleCanvasViewModel = new DoubleCanvasViewModel();
             _doubleCanvasViewModel.OnDrawCompleted += CanvasViewModel_OnDrawCompleted;
-            _doubleCanvasViewModel.OnRedo += CanvasViewModel_OnRedo;
-            _doubleCanvasViewModel.OnReovke += CanvasViewModel_OnReovke;
+            _doubleCanvasViewModel.OnUndo += CanvasViewModel_OnUndo;
+            _doubleCanvasViewModel.OnRestore += CanvasViewModel_OnRestore;
             _doubleCanvasViewModel.OnClear += CanvasViewModel_OnClear;
         }
 
@@ -422,10 +422,10 @@ namespace ZaldeTix.GroupTeaching.ViewModels
 
         #region 撤销重做
         /// <summary>
-        /// Redo/revoke state is copied from whichever canvas is showing. It does nothing while the
+        /// Undo/restore state is copied from whichever canvas is showing. It does nothing while the
         /// content is in full screen, because centerControl is null then.
         /// </summary>
-        private void RefreshRedoRevoke()
+        private void RefreshUndoRestore()
         {
             Execute.OnUIThread(() =>
             {
@@ -433,33 +433,33 @@ namespace ZaldeTix.GroupTeaching.ViewModels
                 {
                     // drawToolControlContent is assumed non-null whenever centerControl is set,
                     // since the two move to and from full screen together.
-                    drawToolControlContent.CanRedo = _singleCanvasViewModel.Canvas.CanRedo;
-                    drawToolControlContent.CanRevoke = _singleCanvasViewModel.Canvas.CanRevoke;
+                    drawToolControlContent.CanUndo = _singleCanvasViewModel.Canvas.CanUndo;
+                    drawToolControlContent.CanRestore = _singleCanvasViewModel.Canvas.CanRestore;
                 }
                 else if (centerControl == _doubleCanvasViewModel)
                 {
-                    drawToolControlContent.CanRedo = _doubleCanvasViewModel.CanRedo;
-                    drawToolControlContent.CanRevoke = _doubleCanvasViewModel.CanRevoke;
+                    drawToolControlContent.CanUndo = _doubleCanvasViewModel.CanUndo;
+                    drawToolControlContent.CanRestore = _doubleCanvasViewModel.CanRestore;
                 }
             });
         }
         private void CanvasViewModel_OnDrawCompleted()
         {
-            RefreshRedoRevoke();
+            RefreshUndoRestore();
         }
 
-        private void CanvasViewModel_OnReovke()
+        private void CanvasViewModel_OnRestore()
         {
-            RefreshRedoRevoke();
+            RefreshUndoRestore();
         }
 
-        private void CanvasViewModel_OnRedo()
+        private void CanvasViewModel_OnUndo()
         {
-            RefreshRedoRevoke();
+            RefreshUndoRestore();
         }
         private void CanvasViewModel_OnClear()
         {
-            RefreshRedoRevoke();
+            RefreshUndoRestore();
         }
         #endregion
     }

@@ -24,8 +24,8 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
         private readonly List<SingleCanvasViewModel> _undone = new List<SingleCanvasViewModel>();
 
         public event Action OnDrawCompleted;
-        public event Action OnRedo;
-        public event Action OnReovke;
+        public event Action OnUndo;
+        public event Action OnRestore;
         public event Action OnClear;
 
         public DoubleCanvasViewModel()
@@ -38,8 +38,8 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
                 // A new stroke drops what the board could restore; a cleared board or another pad
                 // drops the board's place in both orders.
                 canvas.OnDrawCompleted += () => { _drawn.Add(canvas); _undone.RemoveAll(p => p == canvas); OnDrawCompleted?.Invoke(); };
-                canvas.OnRedo += () => OnRedo?.Invoke();
-                canvas.OnReovke += () => OnReovke?.Invoke();
+                canvas.OnUndo += () => OnUndo?.Invoke();
+                canvas.OnRestore += () => OnRestore?.Invoke();
                 canvas.OnClear += () => { _drawn.RemoveAll(p => p == canvas); _undone.RemoveAll(p => p == canvas); OnClear?.Invoke(); };
             }
             IoC.Get<IEventAggregator>().Subscribe(this);
@@ -60,17 +60,17 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
         /// <summary>
         /// 有可撤销的批注
         /// </summary>
-        public bool CanRedo
+        public bool CanUndo
         {
-            get { return HasCanvas(LeftCanvas) && LeftCanvas.Canvas.CanRedo || HasCanvas(RightCanvas) && RightCanvas.Canvas.CanRedo; }
+            get { return HasCanvas(LeftCanvas) && LeftCanvas.Canvas.CanUndo || HasCanvas(RightCanvas) && RightCanvas.Canvas.CanUndo; }
         }
 
         /// <summary>
         /// 有可恢复的批注
         /// </summary>
-        public bool CanRevoke
+        public bool CanRestore
         {
-            get { return HasCanvas(LeftCanvas) && LeftCanvas.Canvas.CanRevoke || HasCanvas(RightCanvas) && RightCanvas.Canvas.CanRevoke; }
+            get { return HasCanvas(LeftCanvas) && LeftCanvas.Canvas.CanRestore || HasCanvas(RightCanvas) && RightCanvas.Canvas.CanRestore; }
         }
 
         #endregion
@@ -155,10 +155,10 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
         {
             if (message.CanvasType != _canvasType || !LeftCanvas.IsShowing)
                 return;
-            var board = Take(_drawn, p => p.Canvas.CanRedo);
+            var board = Take(_drawn, p => p.Canvas.CanUndo);
             if (board == null)
                 return;
-            board.Redo();
+            board.Undo();
             _undone.Add(board);
         }
 
@@ -166,7 +166,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
         {
             if (message.CanvasType != _canvasType || !LeftCanvas.IsShowing)
                 return;
-            var board = Take(_undone, p => p.Canvas.CanRevoke);
+            var board = Take(_undone, p => p.Canvas.CanRestore);
             if (board == null)
                 return;
             board.Restore();

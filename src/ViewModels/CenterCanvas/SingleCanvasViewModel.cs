@@ -41,8 +41,8 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
         private ShapeType? _shapeType;
 
         public event Action OnDrawCompleted;
-        public event Action OnRedo;
-        public event Action OnReovke;
+        public event Action OnUndo;
+        public event Action OnRestore;
         public event Action OnClear;
 
         public SingleCanvasViewModel(int port)
@@ -260,16 +260,16 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
         {
             if (message.CanvasType != _canvasType || !IsShowing || IsPaired)
                 return;
-            Redo();
+            Undo();
         }
 
         /// <summary>
         /// 撤销最新的批注
         /// </summary>
-        internal void Redo()
+        internal void Undo()
         {
             _canvas.Remove(_canvas.GetMaxId());
-            OnRedo?.Invoke();
+            OnUndo?.Invoke();
         }
 
         public void Handle(DrawRestoreEventModel message)
@@ -284,8 +284,8 @@ namespace ZaldeTix.GroupTeaching.ViewModels.CenterCanvas
         /// </summary>
         internal void Restore()
         {
-            _canvas.Revoke();
-            OnReovke?.Invoke();
+            _canvas.Restore();
+            OnRestore?.Invoke();
         }
 
         #endregion

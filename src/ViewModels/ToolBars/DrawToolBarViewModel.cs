@@ -26,8 +26,8 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
 
         #region 字段
 
-        private bool canRevoke;
-        private bool canRedo;
+        private bool canRestore;
+        private bool canUndo;
         private bool isPenPopupVisible;
         private bool isColorPopupVisible;
         private bool isShapePopupVisible;
@@ -37,23 +37,23 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
 
         #endregion 字段
 
-        public bool CanRevoke
+        public bool CanRestore
         {
-            get { return canRevoke; }
+            get { return canRestore; }
             set
             {
-                canRevoke = value;
-                NotifyOfPropertyChange(() => CanRevoke);
+                canRestore = value;
+                NotifyOfPropertyChange(() => CanRestore);
             }
         }
 
-        public bool CanRedo
+        public bool CanUndo
         {
-            get { return canRedo; }
+            get { return canUndo; }
             set
             {
-                canRedo = value;
-                NotifyOfPropertyChange(() => CanRedo);
+                canUndo = value;
+                NotifyOfPropertyChange(() => CanUndo);
             }
         }
 
@@ -223,7 +223,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
         /// <summary>
         /// 撤销或恢复
         /// </summary>
-        public void Redo()
+        public void Undo()
         {
             _event.Publish(new DrawRevokeEventModel(_canvasType));
         }

@@ -179,7 +179,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
                 // Removes the stroke with the highest id, i.e. the most recent one.
                 _canvas.Remove(_canvas.GetMaxId());
                 _canvas_OnDrawCompleted();
-                RefreshRedoRevoke();
+                RefreshUndoRestore();
             }
         }
 
@@ -187,8 +187,8 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
         {
             if (message.CanvasType == _canvasType)
             {
-                _canvas.Revoke();
-                RefreshRedoRevoke();
+                _canvas.Restore();
+                RefreshUndoRestore();
                 // The thumbnail is taken after a 200 ms delay on a worker thread; the refresh,
                 // which reads the page list, runs back on the UI thread.
                 System.Threading.Tasks.Task.Factory.StartNew(() =>
@@ -363,7 +363,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
             }
 
             RefreshPage();
-            RefreshRedoRevoke();
+            RefreshUndoRestore();
 
             var target = whiteboardListContent.Items.FirstOrDefault(p => p.IsSelected);
             if(target != null)
@@ -416,7 +416,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
                 }
 
                 item.Image = img;
-                RefreshRedoRevoke();
+                RefreshUndoRestore();
             });
         }
 
@@ -440,9 +440,9 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
             whiteboardControlContent.CurrentPage = whiteboardListContent.SelectedIndex + 1;
         }
 
-        private void RefreshRedoRevoke() { 
-            drawToolControlContent.CanRedo = _canvas.CanRedo;
-            drawToolControlContent.CanRevoke = _canvas.CanRevoke;
+        private void RefreshUndoRestore() { 
+            drawToolControlContent.CanUndo = _canvas.CanUndo;
+            drawToolControlContent.CanRestore = _canvas.CanRestore;
         }
     }
 }

@@ -65,7 +65,7 @@ namespace ZaldeTix.WPF.Controls.DrawControls
         /// <summary>
         /// 有可撤销的元素
         /// </summary>
-        public bool CanRedo
+        public bool CanUndo
         {
             get { return Records.Count > 0; }
         }
@@ -73,7 +73,7 @@ namespace ZaldeTix.WPF.Controls.DrawControls
         /// <summary>
         /// 有可恢复的元素
         /// </summary>
-        public bool CanRevoke
+        public bool CanRestore
         {
             get { return RevokeStackRecord.Count > 0; }
         }
@@ -133,7 +133,7 @@ namespace ZaldeTix.WPF.Controls.DrawControls
         /// <summary>
         /// 恢复：把最后撤销的元素放回
         /// </summary>
-        public void Revoke()
+        public void Restore()
         {
             if (RevokeStackRecord.Count == 0)
                 return;
