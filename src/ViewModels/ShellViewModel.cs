@@ -45,7 +45,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels
         private CenterCanvasViewModel _centerCanvasViewModel;
         private DrawFullScreenToolBarExtensionViewModel drawToolControlContent;
         private ViewAware centerControl;
-        private SystemToolbarViewModel computerNameSettingControl = new SystemToolbarViewModel();
+        private SystemToolbarViewModel systemToolbarControl = new SystemToolbarViewModel();
         private bool isComparing = false;//是否是对比
         private AdditionToolViewModel additionToolControl = new AdditionToolViewModel();
         private string header = "分组教学";
@@ -95,7 +95,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels
         /// <summary>
         /// 系统工具栏
         /// </summary>
-        public SystemToolbarViewModel ComputerNameSettingControl { get => computerNameSettingControl; set { computerNameSettingControl = value; NotifyOfPropertyChange(() => ComputerNameSettingControl); } }
+        public SystemToolbarViewModel SystemToolbarControl { get => systemToolbarControl; set { systemToolbarControl = value; NotifyOfPropertyChange(() => SystemToolbarControl); } }
         /// <summary>
         /// 附加工具栏  白板
         /// </summary>
