@@ -360,16 +360,16 @@ namespace ZaldeTix.GroupTeaching.ViewModels
 
                             // A login reuses the first empty slot. A new slot is appended only
                             // when every slot is taken, so the list can grow past its initial six.
-                            var effect = items.FirstOrDefault(p => !p.IsAttend);
-                            if (effect == null)
+                            var slot = items.FirstOrDefault(p => !p.IsAttend);
+                            if (slot == null)
                             {
-                                effect = CreateStudentViewModel();
-                                Items.Add(effect);
+                                slot = CreateStudentViewModel();
+                                Items.Add(slot);
                             }
 
-                            effect.Kid = message.Kid;
-                            effect.Name = message.Name;
-                            effect.IsAttend = true;
+                            slot.Kid = message.Kid;
+                            slot.Name = message.Name;
+                            slot.IsAttend = true;
                         }
                         else
                         {
@@ -420,7 +420,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels
         /// Raised by a StudentViewModel click. Single mode moves the single selection here. Double
         /// mode toggles this student within the two-screen limit.
         /// </summary>
-        private void Result_OnSelectionChanged(StudentViewModel obj)
+        private void Student_OnSelectionChanged(StudentViewModel student)
         {
             if (Mode == SelectionMode.Single)
             {
@@ -443,15 +443,15 @@ namespace ZaldeTix.GroupTeaching.ViewModels
                     item.IsSelected = false;
                 }
 
-                obj.IsSelected = true;
-                _event.Publish(new ListBoxSessionSelectedEventModel(obj.Kid, obj.Name, true));
+                student.IsSelected = true;
+                _event.Publish(new ListBoxSessionSelectedEventModel(student.Kid, student.Name, true));
             }
             else if (Mode == SelectionMode.Double)
             {
-                if (obj.IsSelected)
+                if (student.IsSelected)
                 {
-                    obj.IsSelected = false;
-                    _event.Publish(new ListBoxSessionSelectedEventModel(obj.Kid, obj.Name, false));
+                    student.IsSelected = false;
+                    _event.Publish(new ListBoxSessionSelectedEventModel(student.Kid, student.Name, false));
                 }
                 else
                 {
@@ -465,10 +465,10 @@ namespace ZaldeTix.GroupTeaching.ViewModels
                         return;
                     }
 
-                    // obj is known to be unselected here, so the toggle always selects it and
+                    // student is known to be unselected here, so the toggle always selects it and
                     // publishes true.
-                    obj.IsSelected = !obj.IsSelected;
-                    _event.Publish(new ListBoxSessionSelectedEventModel(obj.Kid, obj.Name, obj.IsSelected));
+                    student.IsSelected = !student.IsSelected;
+                    _event.Publish(new ListBoxSessionSelectedEventModel(student.Kid, student.Name, student.IsSelected));
                 }
             }
         }
@@ -546,22 +546,22 @@ namespace ZaldeTix.GroupTeaching.ViewModels
                     {
                         return;
                     }
-                    // Clearing the flag first makes Result_OnSelectionChanged treat the student as
+                    // Clearing the flag first makes Student_OnSelectionChanged treat the student as
                     // unselected. It re-selects that student and publishes true, provided the
                     // count limit allows it.
                     selected.IsSelected = false;
-                    Result_OnSelectionChanged(selected);
+                    Student_OnSelectionChanged(selected);
                 }
             }
         }
 
         /// <summary>
-        /// Every slot must come from here so that clicks on it reach Result_OnSelectionChanged.
+        /// Every slot must come from here so that clicks on it reach Student_OnSelectionChanged.
         /// </summary>
         private StudentViewModel CreateStudentViewModel()
         {
             StudentViewModel newOne = new StudentViewModel();
-            newOne.OnSelectionChanged += Result_OnSelectionChanged;
+            newOne.OnSelectionChanged += Student_OnSelectionChanged;
 
             return newOne;
         }

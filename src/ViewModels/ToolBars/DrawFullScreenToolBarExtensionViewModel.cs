@@ -32,10 +32,10 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
             }
         }
 
-        public void SetShowHiddenButton(bool bl)
+        public void SetShowHiddenButton(bool isShow)
         {
             // Marshalled to the UI thread so callers on other threads can toggle the button.
-            Execute.OnUIThread(() => { IsShowHiddenButton = bl; });
+            Execute.OnUIThread(() => { IsShowHiddenButton = isShow; });
         }
     }
 }

@@ -91,22 +91,22 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
             IsBgChangePopupVisible = true;
         }
 
-        private void BgSelectControl_OnColorSelectionChanged(System.Windows.Media.Color obj)
+        private void BgSelectControl_OnColorSelectionChanged(System.Windows.Media.Color color)
         {
             // The popup is closed before the event is published, so choosing a colour both
             // dismisses it and applies the background to this canvas type.
             IsBgChangePopupVisible = false;
-            _event.Publish(new BgSelectionChangedEventModel(obj, _canvasType));
+            _event.Publish(new BgSelectionChangedEventModel(color, _canvasType));
         }
 
         /// <summary>
         /// 设置出现工具栏按钮是否隐藏
         /// </summary>
-        /// <param name="bl"></param>
-        public void SetShowHiddenButton(bool bl)
+        /// <param name="isShow"></param>
+        public void SetShowHiddenButton(bool isShow)
         {
             // Runs on the UI thread because bound properties must be changed there.
-            Execute.OnUIThread(() => { IsShowHiddenButton = bl; });
+            Execute.OnUIThread(() => { IsShowHiddenButton = isShow; });
         }
     }
 }

@@ -315,11 +315,11 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
         /// <summary>
         /// Raised by the pen list after a user pick; mirrors the colour handler for stroke width.
         /// </summary>
-        public void PenSelectControl_OnPenWidthSelectionChanged(int obj)
+        public void PenSelectControl_OnPenWidthSelectionChanged(int width)
         {
-            PenThickness = obj;
+            PenThickness = width;
             IsPenPopupVisible = false;
-            _event.Publish(new PenSelectionChangedEventModel(obj, _canvasType));
+            _event.Publish(new PenSelectionChangedEventModel(width, _canvasType));
         }
 
         DrawShapeSelectViewModel shapeSelectControl;

@@ -26,7 +26,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
         readonly IWindowManager _window;
         private UltraHighAccurateTimer _ultraHighAccurateTimer;
         //倒计时
-        private int _timeStamp = 0;
+        private int _remainingSeconds = 0;
         private bool isCountDown;
         bool isTimeVisible = false;
         bool isConnected = false;
@@ -160,7 +160,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
                 if (message.status == "S")
                 {
                     // Total seconds from the message, e.g. minute 2 and second 5 give 125.
-                    _timeStamp = (int)(TimeSpan.FromMinutes(message.minute).TotalSeconds + message.second);
+                    _remainingSeconds = (int)(TimeSpan.FromMinutes(message.minute).TotalSeconds + message.second);
                     Execute.OnUIThread(() => { IsTimeVisible = true; });
 
                     // A timer already running just keeps ticking from the reset value, so repeated
@@ -183,7 +183,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
                 }
                 else if (message.status == "P")
                 {
-                    _timeStamp = (int)(TimeSpan.FromMinutes(message.minute).TotalSeconds + message.second);
+                    _remainingSeconds = (int)(TimeSpan.FromMinutes(message.minute).TotalSeconds + message.second);
                     #region 刷新时间
                     // Refreshed immediately because no tick will follow while paused.
                     RefreshTime();
@@ -217,15 +217,15 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
             {
                 // At zero the timer stops itself and the display is pinned to 00:00 instead of
                 // going negative.
-                if (_timeStamp <= 0)
+                if (_remainingSeconds <= 0)
                 {
                     _ultraHighAccurateTimer.Enable = false;
                     _ultraHighAccurateTimer.Stop();
-                    _timeStamp = 0;
+                    _remainingSeconds = 0;
                     RefreshTime();
                     return;
                 }
-                _timeStamp -= 1;
+                _remainingSeconds -= 1;
                 RefreshTime();
             }
             catch (Exception ex)
@@ -242,7 +242,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
                 // thread.
                 Execute.OnUIThread(() =>
                 {
-                    TimeSpan timeSpan = TimeSpan.FromSeconds(_timeStamp);
+                    TimeSpan timeSpan = TimeSpan.FromSeconds(_remainingSeconds);
                     var h = timeSpan.Hours;
                     var m = timeSpan.Minutes;
                     var s = timeSpan.Seconds;

@@ -147,22 +147,22 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
             ScollToView(model);
         }
 
-        void WhiteBoard_OnClosed(WhiteboardViewModel obj)
+        void WhiteBoard_OnClosed(WhiteboardViewModel page)
         {
             // Extra guard: closing the only page does nothing.
             if (items.Count <= 1)
                 return;
             // The index is taken before removal so the neighbouring page can be selected
             // afterwards.
-            var oldIndex = items.IndexOf(obj);
-            Items.Remove(obj);
+            var oldIndex = items.IndexOf(page);
+            Items.Remove(page);
             // Renumbers after removal: closing page 2 of 4 turns pages 3 and 4 into 2 and 3.
             for (int i = 0; i < Items.Count; i++)
             {
                 Items[i].Number = i + 1;
             }
 
-            if (obj.IsSelected)
+            if (page.IsSelected)
             {
                 // Closing the selected first page selects the new first page; otherwise the page
                 // just before it is selected, e.g. closing index 2 selects index 1.
@@ -193,7 +193,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
             }
 
             // Raised last, so the listener sees the final list and selection.
-            OnItemClosed?.Invoke(obj.ID);
+            OnItemClosed?.Invoke(page.ID);
         }
 
         public class WhiteboardViewModel : PropertyChangedBase

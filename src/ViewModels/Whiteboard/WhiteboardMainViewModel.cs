@@ -323,7 +323,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
             WhiteboardListContent.Add();
         }
 
-        private void WhiteboardListContent_OnItemChanged(string obj)
+        private void WhiteboardListContent_OnItemChanged(string id)
         {
             // Before switching, the outgoing page's strokes and undo stack are stored under its
             // ID. The stack is copied in reverse so its pushes rebuild the original top-to-bottom
@@ -342,10 +342,10 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
                 AnnotationManager.Instance.AddOrUpdate(_currentBoardId, records);
             }
             // An empty ID means there is no target page, so the canvas is only cleared.
-            if (!string.IsNullOrWhiteSpace(obj))
+            if (!string.IsNullOrWhiteSpace(id))
             {
                 
-                var record = AnnotationManager.Instance.GetRecord(obj);
+                var record = AnnotationManager.Instance.GetRecord(id);
                 if (record != null)
                 {
 
@@ -374,14 +374,14 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
                     Bg = target.Bg;
             }
             // Updated last, because the save step above must still use the outgoing page's ID.
-            _currentBoardId = obj;
+            _currentBoardId = id;
         }
 
-        private void WhiteboardListContent_OnItemClosed(string obj)
+        private void WhiteboardListContent_OnItemClosed(string id)
         {
             // Drops the closed page's stored strokes; any page the list selected instead was
             // already loaded through OnItemChanged.
-            AnnotationManager.Instance.Clear(obj);
+            AnnotationManager.Instance.Clear(id);
             if (!whiteboardListContent.HasSelectedItem)
             {
                 _canvas.Remove();

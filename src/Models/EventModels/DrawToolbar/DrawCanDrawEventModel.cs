@@ -3,7 +3,7 @@ namespace ZaldeTix.GroupTeaching.Models.EventModels.DrawToolbar
     public class DrawCanDrawEventModel : DrawOpertionEventModel
     {
         /// <summary>
-        /// type goes to the base as a fixed CanvasType, while CanvasDraw stays settable.
+        /// type goes to the base as a fixed CanvasType, while CanDraw stays settable.
         /// </summary>
         public DrawCanDrawEventModel(bool canDraw,int type):base(type)
         {
