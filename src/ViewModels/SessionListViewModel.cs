@@ -293,7 +293,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels
                                 // Only student screens are counted here. The reference screen is
                                 // the item being added, so two selected students fill the limit of
                                 // two.
-                                var selectCount = items.Where(p => p.IsSelected).ToList().Count;
+                                var selectCount = items.Count(p => p.IsSelected);
                                 if (selectCount >= 2)
                                 {
                                     return;
@@ -395,7 +395,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels
                         }
 
                         // 更新学生数目
-                        TotalCount = items.Where(p => p.IsAttend).ToList().Count;
+                        TotalCount = items.Count(p => p.IsAttend);
 
                         //变更排列顺序
                         var students =
@@ -459,7 +459,7 @@ namespace ZaldeTix.GroupTeaching.ViewModels
                     int subjectCtrl = IsSubjectSelected ? 1 : 0;
 
                     // 当前两个选项卡被选中，直接return
-                    var selectCount = items.Where(p => p.IsSelected).ToList().Count + subjectCtrl;
+                    var selectCount = items.Count(p => p.IsSelected) + subjectCtrl;
                     if (selectCount >= 2)
                     {
                         return;

@@ -323,10 +323,9 @@ namespace ZaldeTix.GroupTeaching.ViewModels
                 _tipNotificationViewModel.OnClosed -= TipNotificationViewModel_OnClosed;
                 _tipNotificationViewModel = null;
             }
-            var tipNotificationViewModel = new TipNotificationViewModel(result, text);
-            tipNotificationViewModel.OnClosed += TipNotificationViewModel_OnClosed;
-            _tipNotificationViewModel = tipNotificationViewModel;
-            _window.ShowWindow(tipNotificationViewModel);
+            _tipNotificationViewModel = new TipNotificationViewModel(result, text);
+            _tipNotificationViewModel.OnClosed += TipNotificationViewModel_OnClosed;
+            _window.ShowWindow(_tipNotificationViewModel);
         }
 
         /// <summary>
@@ -406,10 +405,9 @@ namespace ZaldeTix.GroupTeaching.ViewModels
         /// <param name="isStart"></param>
         private void SendFrameMessage(string id, bool isStart, int port)
         {
-            var wsClient = SessionManager.Instance;
             var ev = new PadBasicModel<ScreenFrameControlModel>(CommandNames.MultiScreenFrameControl, new ScreenFrameControlModel(id, isStart, port));
             // Every command in this class goes on the main command channel.
-            wsClient.SendMessage(CommandNames.MainCommand, ev);
+            SessionManager.Instance.SendMessage(CommandNames.MainCommand, ev);
         }
         #endregion
         private void CenterCanvasViewModelClosed(CenterCanvasViewModel content)

@@ -245,7 +245,6 @@ namespace ZaldeTix.GroupTeaching.ViewModels.ToolBars
                     TimeSpan timeSpan = TimeSpan.FromSeconds(_remainingSeconds);
                     var h = timeSpan.Hours;
                     var m = timeSpan.Minutes;
-                    var s = timeSpan.Seconds;
                     if (h > 0)
                     {
                         // Hours are shown only when present, e.g. 3725 seconds gives 1:02:05 and

@@ -231,11 +231,10 @@ namespace ZaldeTix.GroupTeaching.ViewModels.Whiteboard
                 _tipNotificationViewModel.OnClosed -= TipNotificationViewModel_OnClosed;
                 _tipNotificationViewModel = null;
             }
-            var tipNotificationViewModel = new TipNotificationViewModel(result, tip);
-            tipNotificationViewModel.OnClosed += TipNotificationViewModel_OnClosed;
-            _tipNotificationViewModel = tipNotificationViewModel;
+            _tipNotificationViewModel = new TipNotificationViewModel(result, tip);
+            _tipNotificationViewModel.OnClosed += TipNotificationViewModel_OnClosed;
             // The save button is enabled again only when the notice closes.
-            _window.ShowWindow(tipNotificationViewModel);
+            _window.ShowWindow(_tipNotificationViewModel);
         }
 
         public void Handle(DrawCanDrawEventModel message)
